@@ -220,6 +220,28 @@ public class GameData
     }
 
     [System.Serializable]
+    public class EggConfigInfo
+    {
+        public int manual_add_energy_total_value;
+
+        public int manual_add_energy_interval_time;
+
+        public int manual_random_value;
+    }
+
+    [System.Serializable]
+    public class EggAccelerateRewards
+    {
+        public int acc_tips_state;
+    }
+
+    [System.Serializable]
+    public class PopupReward : EggAccelerateRewards
+    {
+        public int reward;
+    }
+
+    [System.Serializable]
     public class ClockinConfig
     {
         public int limit;

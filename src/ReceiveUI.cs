@@ -309,7 +309,7 @@ public class ReceiveUI : MonoBehaviour
     /// <param name="rewardJson"></param>
     private string GetRewardName(JSONObject rewardJson)
     {
-        return "";
+        return rewardJson.keys[0];
     }
 
     /// <summary>
@@ -318,6 +318,10 @@ public class ReceiveUI : MonoBehaviour
     /// <param name="rewardName"></param>
     private ReceiveType GetRewardType(string rewardName)
     {
+        if (Enum.TryParse(rewardName, true, out ReceiveType receiveType))
+        {
+            return receiveType;
+        }
         throw new Exception("Unsupported reward type.");
     }
 }

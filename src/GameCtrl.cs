@@ -113,6 +113,7 @@ public class GameCtrl : MonoBehaviour
     /// <summary>Init runs before the dialog is enabled, as ReceiveUI expects.</summary>
     public void OpenReceiveUI(JSONObject jo, string uiType)
     {
+        if (receiveUI.gameObject.activeSelf) return;
         receiveUI.Init(jo, uiType);
         receiveUI.gameObject.SetActive(true);
     }

@@ -142,8 +142,18 @@ namespace UnityEngine
             m.Call(on ? "OnEnable" : "OnDisable");
         }
 
-        /// <summary>One frame: Start for each enabled script that has not started, then the clock.</summary>
+        /// <summary>
+        /// One frame: Start for each enabled script that has not started, then the clock, then Start
+        /// for the scripts that its timers enabled.
+        /// </summary>
         public static void Frame(float seconds)
+        {
+            StartAll();
+            Clock.Advance(seconds);
+            StartAll();
+        }
+
+        static void StartAll()
         {
             foreach (MonoBehaviour m in All().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList())
             {
@@ -151,7 +161,6 @@ namespace UnityEngine
                 m.started = true;
                 m.Call("Start");
             }
-            Clock.Advance(seconds);
         }
 
         public static IEnumerable<GameObject> All() => roots.SelectMany(r => r.transform.Walk()).Select(t => t.gameObject);

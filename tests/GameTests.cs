@@ -147,6 +147,7 @@ public class GameTests
         Assert.False(ui.gameObject.activeSelf);
 
         Click("eggs/egg3");
+        Click("eggs/egg3");
         Assert.Equal("x ", ui.textReceiveNum.text);
         Assert.False(ui.btnReceiveAd.interactable);
         Player.Do("wait 1.5");
@@ -214,21 +215,23 @@ public class GameTests
     public void AccelerateCutsGrowTimeMaturesTheEggThenRefusesOrCoolsDown()
     {
         Boot();
-        Data.config.egg_now_grow_time = 700;
         for (int i = 0; i < 8; i++) Click("mainUI/accelerateBtn");
-        Assert.Equal(340, Data.config.egg_now_grow_time);
-        Assert.Equal("00:05:40", Ctrl.accelerateUI.growTimeText.text);
+        Assert.Equal(360, Data.config.egg_now_grow_time);
+        Assert.Equal("00:06:00", Ctrl.accelerateUI.growTimeText.text);
 
-        Data.config.egg_accelerate_used_times = 1;
         for (int i = 0; i < 8; i++) Click("mainUI/accelerateBtn");
         Assert.True(Ctrl.mainUI.accelerateIntervalMask.gameObject.activeSelf);
 
-        Data.config.egg_accelerate_used_times = 0;
         for (int i = 0; i < 8; i++) Click("mainUI/accelerateBtn");
         Assert.True(Data.config.is_layed);
         Assert.Equal(3, GameMain.GetInstance().eggCount);
+        Assert.Equal("01:00:00", Ctrl.accelerateUI.growTimeText.text);
         Click("mainUI/accelerateBtn");
         Assert.Equal("清理完所有格子才能下蛋!!!", Ctrl.toastUI.text);
+        Click("eggs/egg1");
+        Click("receiveUI/btnReceiveAd");
+        Assert.Equal("x 250", Ctrl.receiveUI.textReceiveNum.text);
+        Assert.False(Ctrl.receiveUI.gameObject.activeSelf);
     }
 
     [Fact]
@@ -255,6 +258,10 @@ public class GameTests
     [Fact]
     public void GuidelinesShowUntilAcceptedAndOpenPolicyAndSettings()
     {
+        Boot();
+        Click("protectionGuidelinesUI/okBtn");
+        Assert.False(Ctrl.protectionGuidelinesUI.gameObject.activeSelf);
+
         Boot();
         Assert.True(Ctrl.protectionGuidelinesUI.gameObject.activeSelf);
         Click("protectionGuidelinesUI/exitBtn");

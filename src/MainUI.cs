@@ -366,8 +366,10 @@ public class MainUI : MonoBehaviour
         jsonTemp.AddField("packet_type", 4);
         jsonTemp.AddField("reward_times", 1);
         if (json.HasField("reward"))
+        {
             jsonTemp.AddField("cost", json["reward"]);
-        GameCtrl.GetInstance().OpenReceiveCompleteUI(jsonTemp["cost"].ToString());
+            GameCtrl.GetInstance().OpenReceiveCompleteUI(jsonTemp["cost"].ToString());
+        }
         onlineRewardIntervalMask.gameObject.SetActive(true);
         onLineRewardIntervalTime = gameData.gameConfig.online_config.interval;
         InvokeRepeating("RefreshOnLineIntervalTime", 0, 1);
@@ -721,14 +723,15 @@ public class MainUI : MonoBehaviour
         {
             if (obj == bubbleArr[i])
             {
+                GameData.Bubble bubble = bubbleList.Find(b => b.index == i);
                 if (gameData.gameConfig.bubble_config.day_times >= gameData.gameConfig.bubble_config.used_times + bubbleArr.Length)
                 {
-                    bubbleList[i].downtime = gameData.gameConfig.bubble_config.list[gameData.gameConfig.bubble_config.used_times + 2];
+                    bubble.downtime = gameData.gameConfig.bubble_config.list[gameData.gameConfig.bubble_config.used_times + 2];
 
                 }
                 else
                 {
-                    bubbleList.Remove(bubbleList[i]);
+                    bubbleList.Remove(bubble);
                     GameMain.GetInstance().FingerShowOrHide(false);
                 }
             }
@@ -736,7 +739,7 @@ public class MainUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Entries pair with bubbleArr by list position. Ticking stops while every bubble is showing,
+    /// Entries pair with bubbleArr by their index. Ticking stops while every bubble is showing,
     /// and an entry at zero or below shows its bubble unless isApprove is set.
     /// </summary>
     private void RefreshBubbleTime()
@@ -748,7 +751,7 @@ public class MainUI : MonoBehaviour
                 bubbleList[i].downtime--;
                 if (bubbleList[i].downtime <= 0 && !GameMain.GetInstance().isApprove)
                 {
-                    bubbleArr[i].gameObject.SetActive(true);
+                    bubbleArr[bubbleList[i].index].gameObject.SetActive(true);
                 }
             }
         }
@@ -756,8 +759,7 @@ public class MainUI : MonoBehaviour
 
     /// <summary>
     /// Every 2.5 seconds, repeating forever, one bubble is chosen to sway. Integer Random.Range
-    /// excludes its upper bound, so the pick runs from index 0 to Length - 2, or is index 0 with
-    /// one bubble.
+    /// excludes its upper bound, so the pick runs from index 0 to Length - 1.
     /// </summary>
     void BubblePlayAnimation()
     {
@@ -765,7 +767,7 @@ public class MainUI : MonoBehaviour
         {
             if (bubbleArr.Length != 0)
             {
-                Constant.StartSwayAnimation(bubbleArr[Random.Range(0, bubbleArr.Length - 1)].gameObject);
+                Constant.StartSwayAnimation(bubbleArr[Random.Range(0, bubbleArr.Length)].gameObject);
 
             }
         }).setRepeat(-1);
@@ -813,7 +815,7 @@ public class MainUI : MonoBehaviour
 
 
     /// <summary>
-    /// Countdown entries created by SetBubble and matched to bubbleArr by position.
+    /// Countdown entries created by SetBubble and matched to bubbleArr by their index.
     /// </summary>
     List<GameData.Bubble> bubbleList = new List<GameData.Bubble>();
 }

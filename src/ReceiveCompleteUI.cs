@@ -31,6 +31,7 @@ public class ReceiveCompleteUI : MonoBehaviour
 
     private void OnEnable()
     {
+        sureBtn.interactable = true;
         // No ads run until the novice guide is complete. After that, an interstitial is preferred
         // when one is ready; otherwise a flow ad is shown after 0.6 seconds.
         if (GameMain.GetInstance().isCompleteNoviceGuide)
@@ -56,13 +57,13 @@ public class ReceiveCompleteUI : MonoBehaviour
         {
             HelpUI.GetInstance().CheckHelp(HelpUI.HelpState.HelpOver);
         }
+        sureBtn.interactable = false;
         DoClose();
 
-        // DoClose only starts a 0.3 second tween, so the total is credited before the coin
-        // animation plays. For example, Init("30") adds 30 to total_packet.
+        // DoClose only starts a 0.3 second tween that closes the dialog, so the total is credited
+        // before the coin animation plays. For example, Init("30") adds 30 to total_packet.
         GameMain.GetInstance().GetGameData().config.total_packet += int.Parse(price);
         GameMain.GetInstance().RefreshAllUI();
-        GameCtrl.GetInstance().CloseReceiveCompleteUI();
     }
 
     public void Init(string jo)

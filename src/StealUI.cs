@@ -188,9 +188,9 @@ public class StealUI : MonoBehaviour
         {
             MySentManager.GetInstance().LoadImageByURL(friendInfo.avatar, (s) =>
            {
-               // The image arrives later, so both the sprite and the icon are checked for null
-               // before the sprite is assigned.
-               if (s != null && friendIcon != null)
+               // The image arrives later, so the sprite and the icon are checked for null, and the
+               // friend for being the one still shown, before the sprite is assigned.
+               if (s != null && friendIcon != null && friendInfo == info)
                {
                    friendIcon.sprite = s;
                }

@@ -171,12 +171,12 @@ public class MainUI : MonoBehaviour
             highRewardBtn.gameObject.SetActive(true);
             highRewardBtn.GetComponent<RectTransform>().anchoredPosition = new Vector2(-166.5f, -0.5f);
             onLineRewardBtn.GetComponent<RectTransform>().anchoredPosition = new Vector2(34.5f, -0.5f);
-            onlineRewardIntervalMask.GetComponent<RectTransform>().anchoredPosition = new Vector2(34.5f, -0.5f); ;
+            onlineRewardIntervalMask.GetComponent<RectTransform>().anchoredPosition = new Vector2(34.5f, -0.5f);
         }
         else//否则将在线奖励放到最左边，只有两个一级按钮
         {
             highRewardBtn.gameObject.SetActive(false);
-            onLineRewardBtn.GetComponent<RectTransform>().anchoredPosition = new Vector3(-166.5f, -0.5f, 0); ;
+            onLineRewardBtn.GetComponent<RectTransform>().anchoredPosition = new Vector2(-166.5f, -0.5f);
             onlineRewardIntervalMask.GetComponent<RectTransform>().anchoredPosition = new Vector2(-166.5f, -0.5f);
         }
     }
@@ -286,7 +286,7 @@ public class MainUI : MonoBehaviour
         accelerateIntervalTime--;
         PlayerPrefs.SetInt("manual_add_energy_interval_now_time", accelerateIntervalTime);
         accelerateIntervalText.text = Constant.FormatTime(accelerateIntervalTime);
-        accelerateIntervalMask.fillAmount = (float)(accelerateIntervalTime) / (float)(AccelerateManager.GetInstance().manual_add_energy_interval_time);
+        accelerateIntervalMask.fillAmount = (float)accelerateIntervalTime / AccelerateManager.GetInstance().manual_add_energy_interval_time;
         if (accelerateIntervalTime <= 0)
         {
             CancelInvoke("SetAccelerateCountDownText");
@@ -384,7 +384,7 @@ public class MainUI : MonoBehaviour
     private void RefreshOnLineIntervalTime()
     {
         onLineRewardIntervalTime--;
-        onlineRewardIntervalMask.fillAmount = (float)(onLineRewardIntervalTime) / (float)(gameData.gameConfig.online_config.interval);
+        onlineRewardIntervalMask.fillAmount = (float)onLineRewardIntervalTime / gameData.gameConfig.online_config.interval;
         onlineRewardIntervalText.text = Constant.FormatTime(onLineRewardIntervalTime);
         if (onLineRewardIntervalTime <= 0)
         {
@@ -549,7 +549,7 @@ public class MainUI : MonoBehaviour
         });
         AccelerateManager.GetInstance().manual_add_energy_value +=1;
         PlayerPrefs.SetInt("manual_add_energy_value", AccelerateManager.GetInstance().manual_add_energy_value);
-        manualaccelerateslider.size = (float)AccelerateManager.GetInstance().manual_add_energy_value / 8f;
+        manualaccelerateslider.size = AccelerateManager.GetInstance().manual_add_energy_value / 8f;
         if (AccelerateManager.GetInstance().manual_add_energy_value == AccelerateManager.GetInstance().manual_random_value)
         {
             GameCtrl.GetInstance().OpenAccelerateTipsUI(AccelerateManager.GetInstance().CurEggAccelerateRewards);
@@ -569,7 +569,7 @@ public class MainUI : MonoBehaviour
             // accelerate cooldown instead.
             if (AccelerateManager.GetInstance().CurEggAccelerateRewards.acc_tips_state != 2)
             {
-                accelerateTime = Mathf.RoundToInt((float)gameData.config.egg_grow_time / (AccelerateManager.GetInstance().manual_add_energy_total_value));
+                accelerateTime = Mathf.RoundToInt(gameData.config.egg_grow_time / AccelerateManager.GetInstance().manual_add_energy_total_value);
                 gameData.config.egg_now_grow_time -= accelerateTime;
                 if (GameMain.GetInstance().GetGameData().config.egg_now_grow_time <= 0)
                 {

@@ -22,7 +22,7 @@ public class RandomRewardBtn : MonoBehaviour
             GameCtrl.GetInstance().OpenRedPacketUI(3, delegate
             {
                 GameMain.GetInstance().GetGameData().gameConfig.bubble_config.used_times++;
-                base.gameObject.SetActive(value: false);
+                gameObject.SetActive(false);
                 GameCtrl.GetInstance().mainUI.GetComponent<MainUI>().SetBubbleTime(this);
             });
         }

@@ -600,7 +600,7 @@ public class MainUI : MonoBehaviour
     /// </summary>
     void MoveEnergySlider()
     {
-        energyFlyObj.transform.localPosition = new Vector3(370.5f, -536.8f, 0);
+        energyFlyObj.transform.localPosition = energyFlyObjPos;
         Vector3 startPos = energyFlyObj.transform.position;
         Vector3 originScale = energyFlyObj.transform.localScale;
         EffectsManager.GetInstance().MoveToAccelerateSlider(originScale, startPos, () =>
@@ -621,7 +621,7 @@ public class MainUI : MonoBehaviour
     public void MoveEnergySlider(int acceleTime)
     {
         accelerateTime = acceleTime;
-        energyFlyObj.transform.localPosition = new Vector3(370.5f, -536.8f, 0);
+        energyFlyObj.transform.localPosition = energyFlyObjPos;
         Vector3 startPos = energyFlyObj.transform.position;
         Vector3 originScale = energyFlyObj.transform.localScale;
         EffectsManager.GetInstance().MoveToAccelerateSlider(originScale, startPos, () =>

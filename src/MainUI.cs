@@ -689,16 +689,16 @@ public class MainUI : MonoBehaviour
     /// </summary>
     private void SetBubble(object obj = null)
     {
-        int pos = 0;
+        int count = 0;
         if (gameData.gameConfig.bubble_config.day_times > gameData.gameConfig.bubble_config.used_times + bubbleArr.Length)
         {
-            pos = bubbleArr.Length;
+            count = bubbleArr.Length;
         }
         else
         {
-            pos = gameData.gameConfig.bubble_config.day_times - gameData.gameConfig.bubble_config.used_times;
+            count = gameData.gameConfig.bubble_config.day_times - gameData.gameConfig.bubble_config.used_times;
         }
-        for (int i = 0; i < pos; i++)
+        for (int i = 0; i < count; i++)
         {
             if (gameData.gameConfig.bubble_config.used_times >= gameData.gameConfig.bubble_config.day_times)
             {

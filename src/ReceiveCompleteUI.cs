@@ -66,10 +66,10 @@ public class ReceiveCompleteUI : MonoBehaviour
         GameMain.GetInstance().RefreshAllUI();
     }
 
-    public void Init(string jo)
+    public void Init(string amount)
     {
-        price = jo;
-        textReceiveNum.text = "x " + jo;
+        price = amount;
+        textReceiveNum.text = "x " + amount;
     }
 
     private void DoClose()

@@ -285,12 +285,12 @@ public class ReceiveUI : MonoBehaviour
     {
         Debug.Log("DoReceive:" + (isRateReceive ? "翻倍领取" : "直接领取"));
 
-        JSONObject senJson = new JSONObject();
-        senJson.AddField("pos", _uiParams.pos);
+        JSONObject sendJson = new JSONObject();
+        sendJson.AddField("pos", _uiParams.pos);
 
         // Both endpoints receive only the pos field. On success the dialog closes and
         // REFRESH_ALL_UI is emitted; on failure a toast appears and the dialog stays open.
-        RequestUtils.Request(isRateReceive ? "rewardad" : "reward", senJson,
+        RequestUtils.Request(isRateReceive ? "rewardad" : "reward", sendJson,
             (res) =>
             {
                 Debug.Log("DoReceive 领取成功");

@@ -95,10 +95,10 @@ public class RedPacketUI : MonoBehaviour
     /// <summary>
     /// 初始化数据
     /// </summary>
-    /// <param name="cyp"></param>
-    public void InitData(UIParams cyp, string nickname = null)
+    /// <param name="uiParams"></param>
+    public void InitData(UIParams uiParams, string nickname = null)
     {
-        _uiParams = cyp;
+        _uiParams = uiParams;
         nickName = nickname;
         // Surprise mode always uses the fourth title sprite.
         titleImg.sprite = titleSpriteArr[3];

@@ -35,7 +35,7 @@ public class StealUI : MonoBehaviour
         });
         this.nextBtn.onClick.AddListener(() =>
         {
-            OnClicNextBtn();
+            OnClickNextBtn();
         });
     }
 
@@ -69,7 +69,7 @@ public class StealUI : MonoBehaviour
     }
 
     //偷好友蛋下个玩家点击
-    private void OnClicNextBtn()
+    private void OnClickNextBtn()
     {
         // Switching friends is refused while HorseRaceLamp reports isOnClickPlaying.
         if (HorseRaceLamp.GetInstance().isOnClickPlaying)

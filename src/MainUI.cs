@@ -399,9 +399,6 @@ public class MainUI : MonoBehaviour
     /// </summary>
     private void OnClickStealEggBtn()
     {
-        JSONObject jsonTemp = new JSONObject();
-        jsonTemp.AddField("token", GameMain.GetInstance().GetGameData().playerInfo.token);
-        jsonTemp.AddField("uid", GameMain.GetInstance().GetGameData().playerInfo.uid);
         JSONObject obj = new JSONObject(Resources.Load<TextAsset>("Data/friendData").text);
         FriendManager.GetInstance().InitFriend(obj); 
         GameCtrl.GetInstance().OpenFriendUI();

@@ -55,10 +55,6 @@ public class StealUI : MonoBehaviour
     {
         if (friendInfo != null)
         {
-            JSONObject callBackPlayerObject = new JSONObject();
-            callBackPlayerObject.AddField("token", GameMain.GetInstance().GetGameData().playerInfo.token);
-            callBackPlayerObject.AddField("uid", GameMain.GetInstance().GetGameData().playerInfo.uid);
-            callBackPlayerObject.AddField("nickname", friendInfo.nickname);
             //获取好友手里果实
             InitInfo(friendInfo);
             //获取好友成长列表
@@ -87,10 +83,6 @@ public class StealUI : MonoBehaviour
 
         if (friendInfo != null)
         {
-            JSONObject callBackPlayerObject = new JSONObject();
-            callBackPlayerObject.AddField("token", GameMain.GetInstance().GetGameData().playerInfo.token);
-            callBackPlayerObject.AddField("uid", GameMain.GetInstance().GetGameData().playerInfo.uid);
-            callBackPlayerObject.AddField("nickname", friendInfo.nickname);
             Debug.Log(friendInfo.nickname);
             JSONObject jo = new JSONObject(Resources.Load<TextAsset>("Data/otherEggData").text);
             InitInfo(friendInfo);

@@ -82,7 +82,7 @@ public class ReceiveUI : MonoBehaviour
             uiType = uiType
         };
 
-        // receiceNum
+        // receiveNum
         if (_uiParams.receiveType != ReceiveType.Drip)
         {
             // Drip rewards show only "x " with no count; other types show the count, so 250
